@@ -383,6 +383,7 @@ namespace BrowserClient
                 ++flg;
             }
 
+            RefreshListContent(null);
             selfChange = false;
 
             FireDataChangedEvent();

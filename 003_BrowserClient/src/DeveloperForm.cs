@@ -51,18 +51,20 @@ namespace BrowserClient
             set => m_txtQv.Text = value;
         }
 
-        public Language Lng
-        {
-            get => m_cmbLng.SelectedItem as Language;
-            set => m_cmbLng.SelectedItem = value;
-        }
-
-
         public List<Language> LngList
         {
             // Returns null when the combo box is bound to anything other than a List<Language>.
             get => m_cmbLng.DataSource is List<Language> ? m_cmbLng.DataSource as List<Language> : null;
             set => m_cmbLng.DataSource = value;
+        }
+
+        /// <summary>
+        /// Declared after LngList, so the presenter's sync binds the list before it selects the language.
+        /// </summary>
+        public Language Lng
+        {
+            get => m_cmbLng.SelectedItem as Language;
+            set => m_cmbLng.SelectedItem = value;
         }
 
         public List<string> ListContent

@@ -138,7 +138,9 @@ namespace BrowserClient
           break;
 
         case (int)UserActions.LanguageChange:
-          model.setActiveLanguage(((IProperties)view).Lng);
+          // Binding the language list during a sync selects its first entry; that is no user's choice.
+          if (!synchingModelView)
+            model.setActiveLanguage(((IProperties)view).Lng);
           break;
 
         case (int)UserActions.ListItemActivation:

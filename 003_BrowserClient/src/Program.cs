@@ -8,7 +8,9 @@ namespace BrowserClient
     [STAThread]
     private static void Main()
     {
+#if NET
       Application.SetHighDpiMode(HighDpiMode.PerMonitorV2);
+#endif
       Application.EnableVisualStyles();
       Application.SetCompatibleTextRenderingDefault(false);
       

@@ -58,6 +58,7 @@ namespace RenriRix.ViewModels
 
         public GeneralSettingsViewModel(System.Windows.Threading.Dispatcher dispatcher) : base(dispatcher)
         {
+            RibbonItems = ConfigManager.Config.ManufacturersList;
             SelectionToolToggleCommand = new RelayCommand(SelectionToolToggleCanExecute, SelectionToolToggleExecute);
             MarketAreaSelectionChangedCommand = new RelayCommand(MarketAreaSelectionChangedCanExecute, MarketAreaSelectionChangedExecute);
             UpdateSelectionChangedCommand = new RelayCommand(UpdateSelectionChangedCanExecute, UpdateSelectionChangedExecute);
@@ -92,6 +93,22 @@ namespace RenriRix.ViewModels
             //Set market area combo box
             MarketAreas = ConfigManager.General.GetMarketAreas().Select(x => x.Name);
         }
+
+        public RelayCommand SelectionToolToggleCommand { get; }
+
+        public RelayCommand MarketAreaSelectionChangedCommand { get; }
+
+        public RelayCommand UpdateSelectionChangedCommand { get; }
+
+        public Visibility MarketAreaVisibility { get; } = Visibility.Collapsed;
+
+        public static string SelectedMarketArea { get; set; }
+
+        public static string SelectedUpdateOptions { get; set; }
+
+        public IEnumerable<string> MarketAreas { get; }
+
+        public Visibility SelectionToolListVisibility { get; private set; }
 
         public void ResetSettings()
         {

@@ -146,6 +146,30 @@ namespace RenriRix.ViewModels
             }
         }
 
+        public ProxySettingsViewModel(System.Windows.Threading.Dispatcher dispatcher) : base(dispatcher)
+        {
+            ProtocolsNamesList = Enum.GetNames(typeof(ProxyType)).ToList();
+            SaveProxySettingsCommand = new RelayCommand(SaveProxySettingsCanExecute, SaveProxySettingsExecute);
+            ResetProxySettingsCommand = new RelayCommand(ResetProxySettingsCanExecute, ResetProxySettingsExecute);
+            ResetToDefaultProxySettingsCommand = new RelayCommand(ResetToDefaultProxySettingsCanExecute, ResetToDefaultProxySettingsExecute);
+        }
+
+        public RelayCommand SaveProxySettingsCommand { get; }
+
+        public RelayCommand ResetProxySettingsCommand { get; }
+
+        public RelayCommand ResetToDefaultProxySettingsCommand { get; }
+
+        /// <summary>
+        /// True while Reset or Reset to defaults assigns the saved values, so Save stays disabled meanwhile.
+        /// </summary>
+        public bool IsReseting { get; private set; }
+
+        /// <summary>
+        /// True once a reset has pushed the saved password into the password box.
+        /// </summary>
+        public bool IsPasswordReseted { get; private set; }
+
         #region Private members
 
         /// <summary>

@@ -37,6 +37,21 @@ namespace RenriRix.ViewModels
         protected Dictionary<string, Page> ViewDictionary { get; }
         #endregion Protected members
 
+        #region Navigation state
+
+        public NavigationService Navigator { get; }
+
+        public Page ActiveView { get; private set; }
+
+        public string ActiveViewKey { get; private set; }
+
+        /// <summary>
+        /// False keeps no back history: it is cleared on each navigation.
+        /// </summary>
+        public bool AllowBackwardNavigation { get; private set; }
+
+        #endregion Navigation state
+
         #region Constructor
 
         /// <summary>

@@ -19,7 +19,6 @@ public class BrowserClientTests : IDisposable
     private const string Classes = "d1|HV||1512=Ventilation|1513=Ilmanvaihto\nd2|CL||1512=Cooling\n"
         + "p1004|AT|d1|1512=Air terminals|1513=Päätelaitteet\np1010|DM|d1|1512=Dampers\np1|VER|d1|1512=Versions\n";
     private readonly string web = NewFolder(), local = NewFolder();
-    private readonly List<Form> forms = new List<Form>();
     private Presenter presenter;
 
     public BrowserClientTests()
@@ -42,7 +41,7 @@ public class BrowserClientTests : IDisposable
 
     public void Dispose()
     {
-        forms.ForEach(f => f.Dispose());
+        Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Dispose());
         Directory.Delete(web, true);
         Directory.Delete(local, true);
     }
@@ -57,7 +56,6 @@ public class BrowserClientTests : IDisposable
     {
         var model = new ApplicationModel(developer ? new ListItemFactory() : new FilteringListItemFactory());
         var view = developer ? new DeveloperForm() : new UserForm();
-        forms.Add(view);
         presenter = new Presenter(model, view);
         view.Show();
         return (model, view);
@@ -252,7 +250,7 @@ public class BrowserClientTests : IDisposable
     }
 
     [Fact]
-    public void PropertiesCarryFlowPartClassAndKind()
+    public void PropertiesShowFlowMarketAreaAndPartClassOfThePick()
     {
         var (model, view) = Start(true);
         Pick(view, "d1", true);
@@ -264,10 +262,21 @@ public class BrowserClientTests : IDisposable
         Pick(view, "p1004", true);
 
         var info = model.ActiveProductInfo;
+        string shown = null;
+        OnDialog(d =>
+        {
+            shown = d.Controls.OfType<TextBox>().Single().Text;
+            d.Close();
+        });
+        Get<Button>(view, "m_btnProperties").PerformClick();
 
         Assert.Equal((float)15, info.qv_ls);
         Assert.Equal(1004, (int)info.pcId);
         Assert.True(info.isFamily);
+        Assert.Contains("Family: ATD100", shown);
+        Assert.Contains("Part class: 1004", shown);
+        Assert.Contains("Market area: Finland", shown);
+        Assert.Contains("qv 15 l/s", shown);
         model.FlowValue = "fast";
         Assert.Throws<FormatException>(() => model.ActiveProductInfo);
     }

@@ -95,22 +95,6 @@ namespace BrowserClient
             }
         }
 
-        public string MarketArea
-        {
-            get => m_cmbMarketArea.SelectedItem == null ? string.Empty : m_cmbMarketArea.SelectedItem.ToString();
-            set
-            {
-                // When no match is found below, the selection is left unchanged; with duplicate
-                // names the last match wins.
-                if (m_cmbMarketArea.SelectedItem != null && m_cmbMarketArea.SelectedText.Equals(value))
-                    return;
-
-                foreach (object marketArea in m_cmbMarketArea.Items)
-                    if (marketArea.ToString().Equals(value))
-                        m_cmbMarketArea.SelectedItem = marketArea;
-            }
-        }
-
         public List<string> MarketAreaList
         {
             // Always returns null; the list is write-only.
@@ -127,6 +111,25 @@ namespace BrowserClient
                 {
                     m_cmbMarketArea.Items.Add(sortedMA);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Declared after MarketAreaList, so the presenter's sync fills the list before it selects the area.
+        /// </summary>
+        public string MarketArea
+        {
+            get => m_cmbMarketArea.SelectedItem == null ? string.Empty : m_cmbMarketArea.SelectedItem.ToString();
+            set
+            {
+                // When no match is found below, the selection is left unchanged; with duplicate
+                // names the last match wins.
+                if (m_cmbMarketArea.SelectedItem != null && m_cmbMarketArea.SelectedText.Equals(value))
+                    return;
+
+                foreach (object marketArea in m_cmbMarketArea.Items)
+                    if (marketArea.ToString().Equals(value))
+                        m_cmbMarketArea.SelectedItem = marketArea;
             }
         }
         //IView interface members

@@ -11,7 +11,7 @@ using RenriRix.Enums;
 namespace RenriRix
 {
     /// <summary>
-    /// Endpoints, features, manufacturers and market areas come from config.json beside the program;
+    /// Endpoints, features, manufacturers and market areas come from config.json beside this assembly;
     /// the user's choices persist in settings.json under the user's application data.
     /// </summary>
     public static class ConfigManager
@@ -41,7 +41,7 @@ namespace RenriRix
             public bool UseProxyCredentials { get; set; }
         }
 
-        private static readonly string ConfigFile = Path.Combine(AppContext.BaseDirectory, "config.json");
+        private static readonly string ConfigFile = Path.Combine(Path.GetDirectoryName(typeof(ConfigManager).Assembly.Location), "config.json");
         private static readonly string SettingsFile = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "RenriRix", "settings.json");
 

@@ -55,8 +55,8 @@ namespace RenriRix.Utils
         }
 
         /// <summary>
-        /// Closes the window as the action says: HIDE (the default) hides it, KEEPOPEN keeps it shown and CLOSE closes it,
-        /// after which the next use creates a new window.
+        /// Closes the window as the action says: HIDE (the default) hides it, KEEPOPEN keeps it shown and CLOSE closes it
+        /// for good, when the host shuts down.
         /// </summary>
         public void CloseOrHide(ClosingActionType action = ClosingActionType.HIDE)
         {
@@ -64,8 +64,6 @@ namespace RenriRix.Utils
                 ViewModel.TryClearOwner();
             ViewModel.SetNextClosingAction(action);
             ViewModel.View.Close();
-            if (action == ClosingActionType.CLOSE)
-                instance = null;
         }
     }
 

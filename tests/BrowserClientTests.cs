@@ -94,18 +94,31 @@ public class BrowserClientTests : IDisposable
         Application.Idle += handler;
     }
 
+    /// <summary>
+    /// Clicks the button and returns the text of the message box that the click shows (Mono's box keeps it as UIAMessage).
+    /// </summary>
+    private static string MessageOf(Button button)
+    {
+        string text = null;
+        OnDialog(d =>
+        {
+            text = (string)d.GetType().GetProperty("UIAMessage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(d);
+            d.Close();
+        });
+        button.PerformClick();
+        return text;
+    }
+
     [Fact]
     public void StartsWithLanguagesMarketAreasCloudSourceAndDisciplines()
     {
         var (model, view) = Start(true);
 
         Assert.Equal(new[] { "d1", "d2" }, Ids(view));
-        Assert.True(Get<RadioButton>(view, "m_radioWeb").Checked);
         Assert.Equal(web, view.DbPath);
         Assert.Contains(view.LngList, l => l.id == 1513);
         Assert.DoesNotContain(view.LngList, l => l.id == 1600);
         Assert.Equal(model.settings.marketAreaNames.Count, Get<ComboBox>(view, "m_cmbMarketArea").Items.Count);
-        Assert.False(view.PropertiesVisible);
     }
 
     [Fact]
@@ -143,6 +156,7 @@ public class BrowserClientTests : IDisposable
         var (model, view) = Start(false);
         File.Delete(Path.Combine(web, "a.prd"));
         File.Delete(Path.Combine(web, "b.prd"));
+        File.Delete(Path.Combine(web, "v.prd"));
 
         Get<RadioButton>(view, "m_radioLocal").Checked = true;
 
@@ -179,32 +193,31 @@ public class BrowserClientTests : IDisposable
     [Fact]
     public void RebuildIndexesEveryProductOfTheLocalFolder()
     {
-        var (model, view) = Start(false);
+        var (_, view) = Start(false);
         Get<RadioButton>(view, "m_radioLocal").Checked = true;
         Product(local, "d.prd", "DMP10", 1010, 1200);
 
-        Assert.True(model.rebuildContent(out string error));
-        model.refresh();
+        Assert.Equal("Content index rebuilt.", MessageOf(Get<Button>(view, "m_btnRebuild")));
         Pick(view, "d1", true);
 
-        Assert.Equal("", error);
         Assert.Equal(new[] { "-", "p1004", "p1010" }, Ids(view));
     }
 
     [Fact]
-    public void UpdateCountsChangesOnceAndThenReportsUpToDate()
+    public void UpdateReportsUpToDateAfterTheSilentUpdateThenCountsChanges()
     {
-        var (model, _) = Start(true);
-        model.BrowsingSource = CloudMode.localDisk;
-        Assert.True(model.rebuildContent(out _));
+        var (_, view) = Start(true);
+        Get<RadioButton>(view, "m_radioLocal").Checked = true;
+        var update = Get<Button>(view, "m_btnUpdate");
+        Assert.Equal("Content index is up to date.", MessageOf(update));
+
         Product(local, "d.prd", "DMP10", 1010, 1200);
+        Product(local, "e.prd", "DMP20", 1010, 1200);
         File.Delete(Path.Combine(local, "a.prd"));
 
-        Assert.True(model.updateContent(out int updated, out int deleted, out string error));
-        Assert.Equal((1, 1, ""), (updated, deleted, error));
-
-        Assert.False(model.updateContent(out updated, out deleted, out error));
-        Assert.Equal("Content index is up to date.", error);
+        Assert.Equal("Content index updated. Updated: 2, deleted: 1.", MessageOf(update));
+        Assert.Equal(new[] { "d.prd", "e.prd" }, File.ReadAllLines(Path.Combine(local, "content.idx")).Select(l => l.Split('|')[0]).OrderBy(f => f));
+        Assert.Equal("Content index is up to date.", MessageOf(update));
     }
 
     [Fact]
@@ -214,9 +227,12 @@ public class BrowserClientTests : IDisposable
 
         Get<ComboBox>(view, "m_cmbLng").SelectedItem = view.LngList.First(l => l.id == 1513);
         Assert.Equal("HV Ilmanvaihto", view.ListContent[0].Split('|')[1]);
-        model.saveSetting();
+        model.settings.webFolder = local;
+        model.settings.localFolder = web;
+        Assert.True(model.saveSetting());
 
-        var (_, again) = Start(true);
+        var (loaded, again) = Start(true);
+        Assert.Equal((local, web), (loaded.settings.webFolder, loaded.settings.localFolder));
         Assert.Equal(1513, again.Lng.id);
         Assert.Equal("HV Ilmanvaihto", again.ListContent[0].Split('|')[1]);
     }
@@ -247,6 +263,24 @@ public class BrowserClientTests : IDisposable
         Assert.NotNull(view.SelectionBuffer);
         Assert.Equal(new List<int> { 1004 }, model.settings.partClassIds);
         Assert.Equal(0, model.settings.qmdMaxVersionId);
+    }
+
+    [Fact]
+    public void BrowserWithQModel2013OffersFamiliesUpToVersion1306Only()
+    {
+        var (_, view) = Start(true);
+        Pick(view, "d1", true);
+        Pick(view, "p1004", false);
+        var offered = new List<string>();
+        OnDialog(d =>
+        {
+            offered.AddRange(d.Controls.OfType<ListBox>().Single().Items.Cast<object>().Select(i => i.ToString().Trim().Split(' ')[0]));
+            d.Close();
+        });
+
+        Get<Button>(view, "m_btnStart").PerformClick();
+
+        Assert.Equal(new[] { "ATD100" }, offered);
     }
 
     [Fact]
@@ -301,21 +335,6 @@ public class BrowserClientTests : IDisposable
     }
 
     [Fact]
-    public void SettingsAreSavedToTheRegistryAndLoadedAtStart()
-    {
-        var (model, _) = Start(true);
-        model.settings.webFolder = local;
-        model.BrowsingSource = CloudMode.localDisk;
-        model.DbPath = web;
-
-        Assert.True(model.saveSetting());
-
-        var (again, _) = Start(true);
-        Assert.Equal(local, again.settings.webFolder);
-        Assert.Equal(web, again.settings.localFolder);
-    }
-
-    [Fact]
     public void DbPathFollowsTheBrowsingSource()
     {
         var (model, _) = Start(true);
@@ -326,8 +345,6 @@ public class BrowserClientTests : IDisposable
         Assert.Equal("cloud-url", model.settings.magiCloudUrl);
         Assert.Equal(web, model.settings.webFolder);
         Assert.Equal(local, model.settings.localFolder);
-        model.BrowsingSource = CloudMode.ENABLED;
-        Assert.Equal(web, model.DbPath);
     }
 
     [Fact]

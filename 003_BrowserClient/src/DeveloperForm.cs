@@ -709,6 +709,9 @@ namespace BrowserClient
             this.m_splitMain.Size = new Size(414, 542);
             this.m_splitMain.SplitterDistance = 466;
             this.m_splitMain.SplitterWidth = 1;
+            // Mono sizes no collapsed panel, so Panel2 would keep the height it had at the container's default size
+            // and show that when the properties open; it gets the split above, before the form scales.
+            this.m_splitMain.Panel2.Size = new Size(this.m_splitMain.Width, this.m_splitMain.Height - this.m_splitMain.SplitterDistance - this.m_splitMain.SplitterWidth);
             this.m_splitMain.TabIndex = 0;
             // 
             // m_chkQmVer

@@ -5,6 +5,7 @@
 //   *.prd        one product family a file, key=value lines: family=<id>, class=<part class id>,
 //                version=<QModel version id>, desc.<language id>=<text>, size=<size id>|<text> (repeated)
 //   content.idx  the content index of a local folder, written here: file|last write ticks
+//   languages.txt  the UI languages, beside the program: id|name, one a line
 // Cloud mode reads the web address (a folder path or file URI on this machine), local mode the content folder's index.
 using System;
 using System.Collections.Generic;
@@ -23,27 +24,19 @@ namespace MagiQpdSrv
 
     public class COperationPoint
     {
-        public COperationPoint(processId prId, float qv_ls, float dpTot_pa, CConnectionSize conSize)
-        {
-            this.prId = prId;
-            this.qv_ls = qv_ls;
-            this.dpTot_pa = dpTot_pa;
-            this.conSize = conSize;
-        }
+        private readonly string text;
 
-        public processId prId { get; }
-        public float qv_ls { get; }
-        public float dpTot_pa { get; }
-        public CConnectionSize conSize { get; }
+        public COperationPoint(processId prId, float qv_ls, float dpTot_pa, CConnectionSize conSize) =>
+            text = $"process {(int)prId}, qv {qv_ls} l/s, dp {dpTot_pa} Pa";
 
-        public override string ToString() => $"process {(int)prId}, qv {qv_ls} l/s, dp {dpTot_pa} Pa";
+        public override string ToString() => text;
     }
 
     public class CProcessInfo
     {
         public CProcessInfo(COperationPoint opPoint) => this.opPoint = opPoint;
 
-        public COperationPoint opPoint { get; }
+        internal COperationPoint opPoint { get; }
     }
 
     /// <summary>
@@ -178,7 +171,7 @@ namespace MagiQpdSrv
         private const string IndexFile = "content.idx";
         private static string startupPath, contentFolder, webAddress;
         private static short uiLanguage;
-        private static bool initialized, indexChecked;
+        private static bool initialized;
 
         public static bool isInitialized() => initialized;
 
@@ -190,12 +183,7 @@ namespace MagiQpdSrv
             initialized = true;
         }
 
-        public static void setContentFolder(string folder)
-        {
-            if (folder != contentFolder)
-                indexChecked = false;
-            contentFolder = folder;
-        }
+        public static void setContentFolder(string folder) => contentFolder = folder;
 
         public static void setWebAddress(string address) => webAddress = address;
 
@@ -223,7 +211,14 @@ namespace MagiQpdSrv
             return true;
         }
 
-        public static bool isContentIndexUpdateChecked() => indexChecked;
+        /// <summary>
+        /// True while the index matches the content folder: nothing to update or delete.
+        /// </summary>
+        public static bool isContentIndexUpdateChecked()
+        {
+            string[] productsToUpdate = null, productsToDelete = null;
+            return checkContentIndexUpdate(ref productsToUpdate, ref productsToDelete) && productsToUpdate.Length + productsToDelete.Length == 0;
+        }
 
         /// <summary>
         /// Lists products added or changed since the index (update) and indexed products that are gone (delete).
@@ -235,7 +230,6 @@ namespace MagiQpdSrv
             var index = ReadIndex();
             productsToUpdate = ProductFiles().Where(f => !index.TryGetValue(f, out string line) || line.Split('|')[1] != Ticks(f)).ToArray();
             productsToDelete = index.Keys.Where(f => !File.Exists(Path.Combine(contentFolder, f))).ToArray();
-            indexChecked = true;
             return true;
         }
 

@@ -18,10 +18,10 @@ namespace QProductProperties
             this.marketArea = marketArea;
         }
 
-        public MemoryStream buffer { get; }
-        public partClassId pcId { get; }
-        public short qmdMaxVer { get; }
-        public string marketArea { get; }
+        internal MemoryStream buffer { get; }
+        internal partClassId pcId { get; }
+        internal short qmdMaxVer { get; }
+        internal string marketArea { get; }
 
         /// <summary>
         /// The text a properties dialog shows; there is nothing to show before a product is picked.

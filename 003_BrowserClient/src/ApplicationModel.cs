@@ -487,9 +487,10 @@ namespace BrowserClient
                 RegistryKey key = Registry.CurrentUser;
                 // Creates "Northwind Software\QpdBrowserClient" under HKCU\Software if missing;
                 // loadSetting reads the same path.
-                RegistryKey subKey = key.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
-                subKey = subKey.CreateSubKey("Northwind Software");
-                subKey = subKey.CreateSubKey("QpdBrowserClient");
+                // Each opened key is closed when the method leaves.
+                using RegistryKey software = key.OpenSubKey("Software", RegistryKeyPermissionCheck.ReadWriteSubTree);
+                using RegistryKey company = software.CreateSubKey("Northwind Software");
+                using RegistryKey subKey = company.CreateSubKey("QpdBrowserClient");
 
                 subKey.SetValue("ProductWeb", settings.webFolder, RegistryValueKind.String);
                 subKey.SetValue("ProductDataBases", settings.localFolder, RegistryValueKind.String);
@@ -524,8 +525,10 @@ namespace BrowserClient
                 RegistryKey key = Registry.CurrentUser;
                 // Any missing key in this chain yields null, and the next OpenSubKey or GetValue
                 // call then throws NullReferenceException, which the first catch turns into the
-                // built-in defaults.
-                RegistryKey subKey = key.OpenSubKey("Software").OpenSubKey("Northwind Software").OpenSubKey("QpdBrowserClient");
+                // built-in defaults. Each opened key is closed when the method leaves.
+                using RegistryKey software = key.OpenSubKey("Software");
+                using RegistryKey company = software.OpenSubKey("Northwind Software");
+                using RegistryKey subKey = company.OpenSubKey("QpdBrowserClient");
                 
                 // Read from config file
                 string webFromConfigFile = ConfigurationManager.AppSettings["Productweb"];

@@ -15,4 +15,6 @@ public partial class AutomationsViewModel
     public string DisabledControlTooltip { get; }
 
     public Brush LabelBrush { get; }
+
+    private static bool showOnDisabledOverridden;
 }

@@ -30,9 +30,12 @@ public partial class AutomationsViewModel : ViewModelBase
             DisabledControlTooltip = "This setting is only available for BelviLix users";
             LabelBrush = Brushes.DimGray;
             // Overrides metadata for every FrameworkElement, so tooltips show on all disabled
-            // controls app-wide, not just this view.
-            ToolTipService.ShowOnDisabledProperty.OverrideMetadata(typeof(FrameworkElement),
-                new FrameworkPropertyMetadata(true));
+            // controls app-wide, not just this view. WPF allows this once per type, so a later
+            // instance leaves the override in place.
+            if(!showOnDisabledOverridden)
+                ToolTipService.ShowOnDisabledProperty.OverrideMetadata(typeof(FrameworkElement),
+                    new FrameworkPropertyMetadata(true));
+            showOnDisabledOverridden = true;
             // Non-BelviLix users keep the grey label and tooltip, and both commands stay disabled
             // because their CanExecute checks the same flag.
             return;

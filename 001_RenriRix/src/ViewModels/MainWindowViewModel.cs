@@ -206,11 +206,12 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
     /// <param name="lvl">The level/type of message to display.</param>
     public void ShowMessage(string msg, ErrorLevel lvl = ErrorLevel.INFO)
     {
-        // The lock serializes callers, and Dispatcher.Invoke runs the update on the UI thread, so
-        // two messages never interleave their colour and text.
-        lock(lockShowMessage)
+        // Dispatcher.Invoke runs the update on the UI thread and the lock is taken there, so no
+        // caller waits on the UI thread while holding it, and two messages never interleave their
+        // colour and text.
+        Dispatcher.Invoke(() =>
         {
-            Dispatcher.Invoke(() =>
+            lock(lockShowMessage)
             {
                 switch(lvl)
                 {
@@ -247,8 +248,8 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
                 if(View.IsVisible)
                     View.InfoPopup.IsOpen = true;
                 else View.InfoPopup.IsOpen = false;
-            });
-        }
+            }
+        });
     }
 
     private void NavigatorOnNavigated(object sender, NavigationEventArgs navigationEventArgs)

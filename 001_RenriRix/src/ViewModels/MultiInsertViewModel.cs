@@ -88,7 +88,7 @@ public partial class MultiInsertViewModel : ViewModelBase
                 // changes what it watches.
                 Task.Run(() =>
                 {
-                    while(Products.Exists(p => !p.IsFinished))
+                    while(Products?.Exists(p => !p.IsFinished) ?? false)
                     {
                         Task.Delay(5000).Wait();
                     }

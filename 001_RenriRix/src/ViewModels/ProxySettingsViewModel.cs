@@ -813,7 +813,7 @@ namespace RenriRix.ViewModels
 
                 // Persists immediately with a None source and no info, unlike Reset, which only
                 // reloads.
-                ConfigManager.Proxy.SetProxySettings(ProxySource, ProxyInfo, true);
+                ConfigManager.Proxy.SetProxySettings(ProxySource, ProxyInfo, UseCredentials);
 
                 OnPropertyChanged(null);
             }

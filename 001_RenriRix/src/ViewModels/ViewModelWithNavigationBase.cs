@@ -147,8 +147,6 @@ namespace RenriRix.ViewModels
                     // dispatcher while the lock is held.
                     Dispatcher.Invoke(() =>
                     {
-                        ActiveViewKey = key;
-                        ActiveView = view;
                         AllowBackwardNavigation = allowBackwardNavigation;
 
                         // Forward-only navigation wipes the back stack before navigating; the
@@ -159,7 +157,10 @@ namespace RenriRix.ViewModels
                         // Stops any pending navigation so only the new page loads.
                         Navigator.StopLoading();
 
+                        // The Navigating handler still sees the page being left as ActiveView.
                         Navigator.Navigate(view);
+                        ActiveViewKey = key;
+                        ActiveView = view;
 
                         OnPropertyChanged(null);
                     });
@@ -230,10 +231,10 @@ namespace RenriRix.ViewModels
         private void UpdateActiveViewProperties()
         {
             var currentPage = Navigator.Content as Page;
-            // First throws if the navigated content is not a registered page, e.g. after SetView
-            // replaced it.
-            var p = ViewDictionary.First(kvp => kvp.Value == currentPage);
-            ActiveView = p.Value;
+            // A page that SetView replaced can still come back from the history; it stays the
+            // active view, with no key.
+            var p = ViewDictionary.FirstOrDefault(kvp => kvp.Value == currentPage);
+            ActiveView = currentPage;
             ActiveViewKey = p.Key;
         }
 

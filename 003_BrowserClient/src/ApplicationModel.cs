@@ -38,9 +38,9 @@ namespace BrowserClient
 
         #region CLASS METHODS
 
-        public ApplicationModel(IListItemFactory itemFActory) 
+        public ApplicationModel(IListItemFactory itemFactory) 
         {
-            itemFactory = itemFActory;
+            this.itemFactory = itemFactory;
         }
 
         /// <summary>
@@ -69,9 +69,9 @@ namespace BrowserClient
             // If the separator is absent IndexOf returns -1 and Substring(0, -1) throws
             // ArgumentOutOfRangeException. For "p1004|Z-beam hangers" the id is "p1004" and desc
             // is "Z-beam hangers".
-            int flgOfStart = item.IndexOf(ColumnSeparator);
-            node.id = item.Substring(0, flgOfStart);
-            node.desc = item.Substring(flgOfStart + 1);
+            int separatorIndex = item.IndexOf(ColumnSeparator);
+            node.id = item.Substring(0, separatorIndex);
+            node.desc = item.Substring(separatorIndex + 1);
 
             return node;
         }
@@ -146,7 +146,7 @@ namespace BrowserClient
                 }
                 catch (System.Exception)
                 {
-                    error = Resources.Masg_Updated_failed_unexpected;
+                    error = Resources.Msg_Update_failed_unexpected;
                 }
             }
             else

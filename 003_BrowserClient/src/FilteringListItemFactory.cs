@@ -44,12 +44,11 @@ namespace BrowserClient
       foreach (CProductSearchItem pt in parttype_list)
       {
         CProductSearchItem parttype = pt;
-        CProductSearchItem[]
-         dummy_out = [];
+        CProductSearchItem[] sub_nodes = [];
 
         // Only the count of sub nodes is used; the returned nodes themselves are discarded.
-        Searcher.getSubNodesOf(ref parttype, ref dummy_out);
-        if (dummy_out.Length > 0)
+        Searcher.getSubNodesOf(ref parttype, ref sub_nodes);
+        if (sub_nodes.Length > 0)
           filtered_list.Add(pt);
       }
       return filtered_list.ToArray();

@@ -288,7 +288,7 @@ namespace BrowserClient
                 info.dpTot_pa = 0;
                 info.prId = (processId)10;
                 // famOrSize is set by setActiveProduct; the value 1 means a family.
-                info.isFamily = (famOrSize == 1)? true : false;
+                info.isFamily = famOrSize == 1;
                 return info;
             } 
         }
@@ -350,7 +350,6 @@ namespace BrowserClient
             short[] langs = new short[0];
 
             QpdSrv.getAvailableUILanguageIds(ref langs);
-            int flg = 0;
             LngList = new List<Language>();
             for (int i = 0; i < langs.Length; ++i)
             {
@@ -380,7 +379,6 @@ namespace BrowserClient
                 // stays null.
                 if (settings.languageId == langs[i])
                     Lng = lng;
-                ++flg;
             }
 
             RefreshListContent(null);

@@ -54,7 +54,7 @@ namespace BrowserClient
         public List<Language> LngList
         {
             // Returns null when the combo box is bound to anything other than a List<Language>.
-            get => m_cmbLng.DataSource is List<Language> ? m_cmbLng.DataSource as List<Language> : null;
+            get => m_cmbLng.DataSource as List<Language>;
             set => m_cmbLng.DataSource = value;
         }
 
@@ -156,7 +156,7 @@ namespace BrowserClient
         }
 
         public string SelectedItem { get; set; }
-        public int SelectionAllowance { get; set; } = 0;
+        public int SelectionAllowance { get; set; } = (int)BrowserSelectionMode.Family;
 
         #endregion
 
@@ -325,9 +325,10 @@ namespace BrowserClient
         private void cmbSelectionType_SelectedIndexChanged(object sender, EventArgs e)
         {
             var cb = sender as ComboBox;
-            // Index 1 maps to 1, 2 to 2, and 0 or no selection to 0, following the order "Select
-            // families", "Select Sizes", "Allow to select both".
-            SelectionAllowance = cb.SelectedIndex == 1 ? 1 : (cb.SelectedIndex == 2 ? 2 : 0);
+            // Index 1 maps to Size, 2 to Both, and 0 or no selection to Family, following the order
+            // "Select families", "Select Sizes", "Allow to select both".
+            SelectionAllowance = cb.SelectedIndex == 1 ? (int)BrowserSelectionMode.Size
+                : (cb.SelectedIndex == 2 ? (int)BrowserSelectionMode.Both : (int)BrowserSelectionMode.Family);
         }
 
         /// <summary>

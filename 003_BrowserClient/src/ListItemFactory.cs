@@ -28,7 +28,7 @@ namespace BrowserClient
       }
       CProductSearchItem[] disciplines = [];
       Searcher.getDisciplineNodes(ref disciplines);
-      return disciplines;;
+      return disciplines;
     }
 
     public virtual CProductSearchItem[] FetchPartTypesOf(dataSourceIds sourceMode, CProductSearchItem discipline)

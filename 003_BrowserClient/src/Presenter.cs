@@ -251,13 +251,13 @@ namespace BrowserClient
         model.settings.sizeSelectionAllowed = true;
       }
       else {
-        model.settings.familySelectionAllowed = view.SelectionAllowance == (int)BrowserSelectionMode.Family ? true : false;
-        model.settings.sizeSelectionAllowed = view.SelectionAllowance == (int)BrowserSelectionMode.Size ? true : false;
+        model.settings.familySelectionAllowed = view.SelectionAllowance == (int)BrowserSelectionMode.Family;
+        model.settings.sizeSelectionAllowed = view.SelectionAllowance == (int)BrowserSelectionMode.Size;
       }
 
       // The selection buffer is copied across whenever the dialog returns true, even when
       // setActiveProduct fails.
-      if (QProductBrowse.CQproductBrowser.show(model.settings) != false)
+      if (QProductBrowse.CQproductBrowser.show(model.settings))
       {
         if (model.setActiveProduct ()) {
           view.PropertiesVisible = true;

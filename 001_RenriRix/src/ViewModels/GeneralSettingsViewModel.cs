@@ -71,7 +71,7 @@ namespace RenriRix.ViewModels
             //Set Selected market area:
             SelectedMarketArea = ConfigManager.General.MarketArea.Name;
 
-            //Sert Select update option
+            //Set selected update option
             switch (ConfigManager.General.UpdateChoice)
             {
                 case UpdateChoiceEnum.Everytime:

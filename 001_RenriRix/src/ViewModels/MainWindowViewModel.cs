@@ -34,9 +34,9 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
         {
             // Reading this property resets the pending action to HIDE, so each
             // SetNextClosingAction applies to one closing event only.
-            var nextClosingActionTypeLocalVar = nextClosingAction;
+            var closingAction = nextClosingAction;
             ClearNextClosingAction();
-            return nextClosingActionTypeLocalVar;
+            return closingAction;
         }
     }
 
@@ -64,7 +64,7 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
 
     public static string WindowHelpTooltip => Resources.WindowHelp;
 
-    private bool SettingsInitialzied => SettingsMenuManager.Instance != null;
+    private bool SettingsInitialized => SettingsMenuManager.Instance != null;
 
     private bool SettingsFeatureIsEnabled
     {
@@ -83,7 +83,7 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
     /// fallback config is in use.
     /// </summary>
     private bool ShowSettingsButton => SettingsFeatureIsEnabled
-                                       && SettingsInitialzied
+                                       && SettingsInitialized
                                        && ActiveViewKey != AppView.Settings.ToString()
                                        && ActiveViewKey != AppView.MultiInsert.ToString();
 
@@ -259,7 +259,6 @@ public partial class MainWindowViewModel : ViewModelWithNavigationBase
 
     private void OnKeyDownHandler(object sender, KeyEventArgs e)
     {
-        var key = e.Key;
     }
 
     /// <summary>

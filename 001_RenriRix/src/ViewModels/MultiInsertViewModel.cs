@@ -39,7 +39,7 @@ public partial class MultiInsertViewModel : ViewModelBase
         ? Visibility.Hidden
         : DoneButtonVisibility;
 
-    public Visibility RemainingTimeVisibiliy =>
+    public Visibility RemainingTimeVisibility =>
         RemainingTimeEstimate.Ticks <= 0 ? Visibility.Hidden : AbortButtonVisibility;
 
     public string WarningTooltip

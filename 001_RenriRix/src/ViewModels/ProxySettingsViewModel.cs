@@ -299,7 +299,7 @@ namespace RenriRix.ViewModels
             {
                 // RelativeOrAbsolute accepts nearly any non-empty string, so this mostly rejects
                 // null and empty.
-                return !string.IsNullOrEmpty(Url) && Uri.TryCreate(Url, UriKind.RelativeOrAbsolute, out Uri uri);
+                return !string.IsNullOrEmpty(Url) && Uri.TryCreate(Url, UriKind.RelativeOrAbsolute, out _);
             }
         }
 
@@ -314,7 +314,7 @@ namespace RenriRix.ViewModels
                     //Prepare the tooltip
                     if (IsUrlValid && IsPortValid)
                     {
-                        //Get Host from Url in cae user wrote prefix etc.
+                        //Get Host from Url in case user wrote prefix etc.
                         string proxyAddress = InternetUtils.GetHost(GetFixedUrl(Url));
 
                         string protocolPrefix = string.Empty;
@@ -349,7 +349,7 @@ namespace RenriRix.ViewModels
                         {
                             if (InternetUtils.TryGetIPs(proxyAddress, out IPAddress[] ips))
                                 foreach (var ip in ips)
-                                    tooltip += $"\n{protocolPrefix}{ip.ToString()}:{Port}{urlSuffix}";
+                                    tooltip += $"\n{protocolPrefix}{ip}:{Port}{urlSuffix}";
                             else
                                 tooltip += $" {Resources.SettingsProxyAddressNotRecognizedTooltip}";
                         }
@@ -359,7 +359,7 @@ namespace RenriRix.ViewModels
                 }
                 catch (Exception)
                 {
-                    //Better to have simple tooltip instead of application crushing
+                    //Better to have simple tooltip instead of application crashing
                 }
 
                 return Resources.SettingsProxyInvalidAddressTooltip;

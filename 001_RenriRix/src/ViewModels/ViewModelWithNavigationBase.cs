@@ -55,7 +55,7 @@ namespace RenriRix.ViewModels
         #region Constructor
 
         /// <summary>
-        /// Instantiate the View model whit navigation
+        /// Instantiate the View model with navigation
         /// </summary>
         /// <param name="dispatcher"></param>
         /// <param name="navigator"></param>

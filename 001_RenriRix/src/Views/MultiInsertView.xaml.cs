@@ -7,7 +7,7 @@ namespace RenriRix.Views;
 
 public partial class MultiInsertView : Page
 {
-    public MultiInsertViewModel ViewModel => (DataContext as MultiInsertViewModel);
+    public MultiInsertViewModel ViewModel => DataContext as MultiInsertViewModel;
 
     public MultiInsertView()
     {
